@@ -107,7 +107,7 @@ public class PolygonControl : MonoBehaviour
 			{
 				next = 0;
 			}
-			CreateLine(newPolygon.Points_Obj[i].transform, newPolygon.Points_Obj[next].transform, lineSize_Unselected, polygonCanvasParent.transform, newPolygonNum);
+			CreateLine(newPolygon.Points_Obj[i].transform, newPolygon.Points_Obj[next].transform, lineSize_Selected, polygonCanvasParent.transform, newPolygonNum);
 		}
 	}
 
@@ -145,7 +145,7 @@ public class PolygonControl : MonoBehaviour
 			}
 			if(newPoint.transform.localPosition.x >= outOfBoundsPosX)
 			{
-				newPoint.transform.localPosition = new Vector3(newPoint.transform.localPosition.x - distBetweenPins, newPoint.transform.localPosition.y, 0f);
+				newPoint.transform.localPosition = new Vector3(newPoint.transform.localPosition.x - distBetweenPins * 2f, newPoint.transform.localPosition.y, 0f);
 			}
 			polygon.PointSprite[newPoint].depth = 4;
 		}
@@ -456,7 +456,7 @@ public class PolygonControl : MonoBehaviour
 
 	void Update () 
 	{
-		if(pointIsSelected)
+		if(pointIsSelected && polygonSelected_Num > -1)
 		{
 			UpdatelineRenderer();
 		}

@@ -63,9 +63,8 @@ public class PolygonDraw : MonoBehaviour
 			GameObject newPoint = new GameObject();
 			newPoint.name = "Point " + points.Count;
 			
-			// The new point sits at the difference of the last two vertices, which is an offset
-			// vector, not a point beside them.
-			newPoint.transform.position = new Vector3(vertices[vertices.Count - 1].x - vertices[vertices.Count - 2].x, vertices[vertices.Count - 1].y - vertices[vertices.Count - 2].y, 0);
+			// The new point sits beside the last vertex, one step of the last edge on from it.
+			newPoint.transform.position = new Vector3(vertices[vertices.Count - 1].x * 2f - vertices[vertices.Count - 2].x, vertices[vertices.Count - 1].y * 2f - vertices[vertices.Count - 2].y, 0);
 			
 			points.Add(newPoint);
 			vertices.Add(points[points.Count - 1].transform.position);
