@@ -200,7 +200,7 @@ public class PolygonControl : MonoBehaviour
 			CreatePolygonPoint(false, polygon.Points_Obj.Count, polygon.PolygonUi_Obj.transform, polygonSelected_Num);
 			// The new line closes the shape from the new last point back to point 0; the previous
 			// closing edge is then retargeted below to run from the old last point to the new one.
-			CreateLine(polygon.Points_Obj[polygon.Points_Obj.Count - 1].transform, polygon.Points_Obj[0].transform, lineSize_Unselected * 2f, polygon.PolygonRenderer_Obj.transform, polygonSelected_Num);
+			CreateLine(polygon.Points_Obj[polygon.Points_Obj.Count - 1].transform, polygon.Points_Obj[0].transform, lineSize_Selected, polygon.PolygonRenderer_Obj.transform, polygonSelected_Num);
 
 			polygon.PolygonStarPos_Dic[polygon.PolygonStarPos_Dic.Count - 2] = polygon.Points_Obj[polygon.Points_Obj.Count - 2].transform;
 			polygon.PolygonEndPos_Dic[polygon.PolygonEndPos_Dic.Count - 2] = polygon.Points_Obj[polygon.Points_Obj.Count - 1].transform;
