@@ -178,8 +178,8 @@ public class PolygonControl : MonoBehaviour
 		LineRenderer lineRenderer = lineObj.AddComponent<LineRenderer>();
 		polygon.LineRenderer_Obj.Add(lineObj);
 		polygon.Polygon_LineRenderer.Add(lineRenderer);
-		polygon.PolygonStarPos_Dic.Add(start);
-		polygon.PolygonEndPos_Dic.Add(end);
+		polygon.LineStart_Transform.Add(start);
+		polygon.LineEnd_Transform.Add(end);
 
 		lineRenderer.material = new Material(PolygonShader);
 		lineRenderer.material.color = polygon.LineColor;
@@ -202,8 +202,8 @@ public class PolygonControl : MonoBehaviour
 			// closing edge is then retargeted below to run from the old last point to the new one.
 			CreateLine(polygon.Points_Obj[polygon.Points_Obj.Count - 1].transform, polygon.Points_Obj[0].transform, lineSize_Selected, polygon.PolygonRenderer_Obj.transform, polygonSelected_Num);
 
-			polygon.PolygonStarPos_Dic[polygon.PolygonStarPos_Dic.Count - 2] = polygon.Points_Obj[polygon.Points_Obj.Count - 2].transform;
-			polygon.PolygonEndPos_Dic[polygon.PolygonEndPos_Dic.Count - 2] = polygon.Points_Obj[polygon.Points_Obj.Count - 1].transform;
+			polygon.LineStart_Transform[polygon.LineStart_Transform.Count - 2] = polygon.Points_Obj[polygon.Points_Obj.Count - 2].transform;
+			polygon.LineEnd_Transform[polygon.LineEnd_Transform.Count - 2] = polygon.Points_Obj[polygon.Points_Obj.Count - 1].transform;
 
 			UpdatelineRenderer();
 		}
@@ -227,13 +227,13 @@ public class PolygonControl : MonoBehaviour
 			Destroy(objToDestroy);
 
 			polygon.Polygon_LineRenderer.RemoveAt(polygon.Polygon_LineRenderer.Count - 1);
-			polygon.PolygonStarPos_Dic.RemoveAt(polygon.PolygonStarPos_Dic.Count - 1);
-			polygon.PolygonEndPos_Dic.RemoveAt(polygon.PolygonEndPos_Dic.Count - 1);
+			polygon.LineStart_Transform.RemoveAt(polygon.LineStart_Transform.Count - 1);
+			polygon.LineEnd_Transform.RemoveAt(polygon.LineEnd_Transform.Count - 1);
 
 			// After dropping the last line, the new last line is made to close the shape back to
 			// point 0.
-			polygon.PolygonStarPos_Dic[polygon.PolygonStarPos_Dic.Count - 1] = polygon.Points_Obj[polygon.Points_Obj.Count - 1].transform;
-			polygon.PolygonEndPos_Dic[polygon.PolygonEndPos_Dic.Count - 1] = polygon.Points_Obj[0].transform;
+			polygon.LineStart_Transform[polygon.LineStart_Transform.Count - 1] = polygon.Points_Obj[polygon.Points_Obj.Count - 1].transform;
+			polygon.LineEnd_Transform[polygon.LineEnd_Transform.Count - 1] = polygon.Points_Obj[0].transform;
 
 			polygon.Points_Position.RemoveAt(polygon.Points_Position.Count - 1);
 			polygon.TriangleMinNum -= 3;
@@ -470,8 +470,8 @@ public class PolygonControl : MonoBehaviour
 		for(int i = 0; i < polygon.Points_Position.Count; i ++)
 		{
 			polygon.Points_Position[i] = polygon.Points_Obj[i].transform.position;
-			polygon.Polygon_LineRenderer[i].SetPosition(0, polygon.PolygonStarPos_Dic[i].position);
-			polygon.Polygon_LineRenderer[i].SetPosition(1, polygon.PolygonEndPos_Dic[i].position);
+			polygon.Polygon_LineRenderer[i].SetPosition(0, polygon.LineStart_Transform[i].position);
+			polygon.Polygon_LineRenderer[i].SetPosition(1, polygon.LineEnd_Transform[i].position);
 		}
 
 		polygon.polyMesh.keyPoints = polygon.Points_Position;
@@ -562,8 +562,8 @@ public class PolygonControl : MonoBehaviour
 		public Dictionary<GameObject, UISprite> PointSprite = new Dictionary<GameObject, UISprite>();
 		public List<GameObject> LineRenderer_Obj = new List<GameObject>();
 		public List<LineRenderer> Polygon_LineRenderer = new List<LineRenderer>();
-		public List<Transform> PolygonStarPos_Dic = new List<Transform>();
-		public List<Transform> PolygonEndPos_Dic = new List<Transform>();
+		public List<Transform> LineStart_Transform = new List<Transform>();
+		public List<Transform> LineEnd_Transform = new List<Transform>();
 		public Color32 LineColor = new Color32(255, 255, 255, 80);
 		public List<Vector3> Points_Position = new List<Vector3>();
 		public int TriangleMinNum = -6;
