@@ -13,7 +13,6 @@ public class PolygonControl : MonoBehaviour
 
 	bool pointIsSelected;
 	float perimeter;
-	GameObject tempAreaObj;
 
 	/// <summary>
 	/// A polygon's number is its index in this list; names, the dictionary and the selected index
@@ -53,7 +52,6 @@ public class PolygonControl : MonoBehaviour
 	void Start () 
 	{
 		toolsControl = GetComponent<ToolsControl>();
-		tempAreaObj = new GameObject();
 		toolsControl.ActiveCalculationButtons(false);
 	}
 
@@ -352,8 +350,7 @@ public class PolygonControl : MonoBehaviour
 
 				for(int i = 0; i < polygon.Points_Obj.Count; i ++)
 				{
-					tempAreaObj.transform.localPosition = polygon.Points_Obj[i].transform.localPosition;
-					tempObjPositions.Add(tempAreaObj.transform.localPosition);
+					tempObjPositions.Add(polygon.Points_Obj[i].transform.localPosition);
 				}
 				// Repeats the first point so the shoelace sums close the shape.
 				tempObjPositions.Add(tempObjPositions[0]);

@@ -109,9 +109,7 @@ public class PolygonDraw : MonoBehaviour
 		Debug.Log("recalculate");
 
 		// IndexOf returns -1 when the object is not one of the pins.
-		int i = points.IndexOf(pointObj);
-
-		triangleNumber = i;
+		triangleNumber = points.IndexOf(pointObj);
 
 		currentInitialPoint = triangleNumber;
 		currentMiddlePoint = currentInitialPoint + 1;
